@@ -1,0 +1,37 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+[Serializable]
+public class classEnemyShotFlash : MonoBehaviour
+{
+	
+	public virtual void  Start()
+	{
+		float ot = 0;
+		Color color = GetComponent<Renderer>().material.color;
+		color.a = ot;
+		GetComponent<Renderer>().material.color = color;
+	}
+	
+	public virtual IEnumerator  ShotFlash()
+	{
+		// Alpha goes to 1 for 0.05 s and then back to 0, so the flash is hidden outside this
+		// coroutine.
+		float ot = 1.0f;
+		Color color = GetComponent<Renderer>().material.color;
+		color.a = ot;
+		GetComponent<Renderer>().material.color = color;
+		yield return new WaitForSeconds(0.05f);
+		
+		float ot2 = 0;
+		Color color2 = GetComponent<Renderer>().material.color;
+		color2.a = ot2;
+		GetComponent<Renderer>().material.color = color2;
+	}
+	
+	public virtual void  Main()
+	{
+	}
+	
+}
