@@ -154,8 +154,8 @@ public static class Game
 		hole.AddComponent<Animation>().AddClip(Clip(0.5f, "MakeInvisible", 2.5f, "MakeVisible"), "ScopeHoleSwitch");
 
 		GameObject body = Child(rig, "ColliderBody");
-		Box(body, "PlayerCollider", new Vector3(0.5f, 0.5f, 10));
-		body.AddComponent<classPlayerCollider>().healthDecrement = 12;
+		Box(body, "PlayerCollider", new Vector3(0.2f, 0.2f, 10));
+		body.AddComponent<classPlayerCollider>().healthDecrement = 10;
 		Box(Child(rig, "PlayerNear"), "PlayerNear", new Vector3(4, 4, 10));
 
 		gun.IAPHelper = Child(rig, "IAPHelper");

@@ -156,7 +156,7 @@ public static class Levels
 		explosion.AddComponent<classRenderOrder>().renderLayer = 3200;
 
 		classEnemyCar script = car.AddComponent<classEnemyCar>();
-		script.speed = 6;
+		script.speed = 3;
 		script.spriteDimension = 5;
 		script.fuelExplosion = explosion;
 		Game.Placeholders(script);
@@ -191,7 +191,7 @@ public static class Levels
 		head.transform.localPosition = new Vector3(0, 0, -1.5f);
 		Game.Box(head, "ZombieHead", new Vector3(0.7f, 0.7f, 0.7f));
 		classZombie script = z.AddComponent<classZombie>();
-		script.speed = -4;
+		script.speed = -2;
 		script.spriteDimension = 8;
 		return z;
 	}

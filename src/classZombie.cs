@@ -62,6 +62,7 @@ public class classZombie : MonoBehaviour
 			if(dead == false) {
 				dead = true;
 				classGun.EnemyCount += 1;
+				classZombieInst.zombieDeadCount += 1;
 				speed = 0;
 				// Frames 20 to 52 hold the death animation, played at 0.04 s per frame.
 				for(int i = 20; i <=52; i++) {

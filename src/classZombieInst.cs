@@ -24,6 +24,7 @@ public class classZombieInst : MonoBehaviour
 	public virtual void Start ()
 	{
 		zombieCount = 0;
+		zombieDeadCount = 0;
 		Place_1 = transform.Find("ZombieBornPlace1");
 		Place_2 = transform.Find("ZombieBornPlace2");
 		StartCoroutine(waveOn());

@@ -48,18 +48,27 @@ public static class Play
 		Game.Wait(2.5f);
 	}
 
-	/// <summary>Tilts the phone until the aim points at p, then holds it at rest.</summary>
-	public static void AimAt(Vector3 p)
+	/// <summary>Tilts the phone until the aim points at the target, then holds it at rest.</summary>
+	public static void AimAt(Func<Vector3> target)
 	{
-		Vector3 d = p - Gun.transform.position;
-		float hor = (float)(Math.Atan2(d.x, d.z) * 180 / Math.PI);
-		float vert = (float)(-Math.Atan2(d.y, Math.Sqrt(d.x * d.x + d.z * d.z)) * 180 / Math.PI);
-		for (int i = 0; i < 400 && (Math.Abs(hor - Gun.angleHor) > 0.05f || Math.Abs(vert - Gun.angleVert) > 0.05f); i++)
+		for (int i = 0; i < 400; i++)
 		{
+			Vector3 d = target() - Gun.transform.position;
+			float hor = (float)(Math.Atan2(d.x, d.z) * 180 / Math.PI);
+			float vert = (float)(-Math.Atan2(d.y, Math.Sqrt(d.x * d.x + d.z * d.z)) * 180 / Math.PI);
+			if (Math.Abs(hor - Gun.angleHor) < 0.1f && Math.Abs(vert - Gun.angleVert) < 0.1f) break;
 			Game.Tilt(Mathf.Clamp((hor - Gun.angleHor) / Gun.sensetivity, -1, 1), -0.6f - Mathf.Clamp((vert - Gun.angleVert) / (Gun.sensetivity * Gun.accelInverse), -1, 1));
 			Game.Wait(0.025f);
 		}
 		Game.Tilt(0, -0.6f);
+	}
+
+	/// <summary>Aims at the target and fires one shot, then waits for the bullet to arrive.</summary>
+	public static void Shoot(Func<Vector3> target)
+	{
+		AimAt(target);
+		Fire(0);
+		Game.Wait(0.5f);
 	}
 
 	/// <summary>Holds the fire button for this long.</summary>

@@ -148,6 +148,13 @@ namespace UnityEngine
 			foreach (GameObject root in roots.ToArray()) Walk(root.transform, all);
 			return all;
 		}
+		/// <summary>Host side: every component of this type in the scene.</summary>
+		public static List<T> All<T>() where T : Component
+		{
+			List<T> list = new List<T>();
+			foreach (Component c in Components()) if (c is T) list.Add((T)c);
+			return list;
+		}
 		static List<MonoBehaviour> Behaviours()
 		{
 			List<MonoBehaviour> list = new List<MonoBehaviour>();
