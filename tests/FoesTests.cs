@@ -64,7 +64,11 @@ public class FoesTests
 	{
 		CarLevel();
 		classEnemy gunman = Enemy("Enemy1");
+		classEnemyCar car = GameObject.Find("EnemyCar").GetComponent<classEnemyCar>();
 		Play.Shoot(() => GameObject.Find("Tyre").transform.position + new Vector3(-0.5f, 0, 0));
+		Game.Wait(1);
+		Assert.Equal(0, car.speed);
+		Assert.False(car.isDead);
 		for (int i = 0; i < 2400 && classGun.health == 100; i++) Game.Wait(0.025f);
 		Assert.False(gunman.isHidden);
 		Assert.Null(gunman.bulletScript[0].transform.parent);

@@ -163,4 +163,33 @@ public class MenuTests
 		Game.Wait(0.05f);
 		Assert.Contains(Host.Screen(), l => l.StartsWith("label 15 "));
 	}
+
+	[Fact]
+	public void PublicCallsThatNothingMakesDoWhatTheySay()
+	{
+		Play.Launch();
+		Play.StartLevel(1);
+		classGun gun = Play.Gun;
+		gun.StartCoroutine(gun.HighlightGreen());
+		gun.StartCoroutine(gun.HighlightRed());
+		Assert.True(gun.targetWasShot && gun.hostageWasShot);
+		classEnemy enemy = GameObject.Find("EnemyAhead").GetComponent<classEnemy>();
+		enemy.ShotBullet();
+		Assert.Equal(1, enemy.transform.Find("EnemyShotSprite").GetComponent<Renderer>().material.color.a);
+		Play.Tap("texButtonsPause");
+		Game.Wait(0.1f);
+		gun.StartCoroutine(gun.ResumeGame());
+		Game.Wait(0.1f);
+		Assert.False(classGun.isPaused || classGun.gameStoped);
+		Game.Wait(0.1f);
+		Assert.False(gun.targetWasShot || gun.hostageWasShot);
+		gun.StartCoroutine(gun.InitializeMainMenu());
+		Game.Wait(0.5f);
+		Assert.True(Play.Shows("loadingBG") && Play.Shows("btnPlay"));
+		Game.Wait(1);
+		Assert.False(gun.isLoading);
+		classZombie zombie = new GameObject("zombie").AddComponent<classZombie>();
+		zombie.Idle();
+		Assert.Equal(1, zombie.frameNumber);
+	}
 }
