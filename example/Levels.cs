@@ -13,7 +13,7 @@ public static class Levels
 	/// <summary>A point seen from the player at these degrees off the level's first aim, this far away.</summary>
 	public static Vector3 Ahead(float hor, float vert, float distance)
 	{
-		return eye + Quaternion.Euler(aimVert + vert, aimHor + hor, 0) * Vector3.forward * distance;
+		return eye + Quaternion.Euler(new Vector3(aimVert + vert, aimHor + hor, 0)) * Vector3.forward * distance;
 	}
 
 	public static void Build(int level)

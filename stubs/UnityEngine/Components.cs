@@ -123,7 +123,6 @@ namespace UnityEngine
 		internal int nextEvent;
 
 		public void AddClip(AnimationClip clip, string newName) { clips[newName] = clip; }
-		public bool isPlaying { get { return playing != null; } }
 		public bool Play(string animation)
 		{
 			AnimationClip clip;

@@ -86,7 +86,6 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime { get { return Host.deltaTime; } }
-		public static float time { get { return (float)Host.time; } }
 	}
 
 	/// <summary>Int and float values by key, kept in the file that UNITY_PLAYERPREFS names (else PlayerPrefs.txt here).</summary>
