@@ -36,8 +36,7 @@ namespace UnityEngine
 		public static bool Button(Rect position, string text, GUIStyle style)
 		{
 			if (Host.click == null) return false;
-			Rect r = groups.Count == 0 ? position : new Rect(position.x + groups.Peek().x, position.y + groups.Peek().y, position.width, position.height);
-			if (!r.Contains(Host.click.Value)) return false;
+			if (!Place(position).Contains(Host.click.Value)) return false;
 			Host.click = null;
 			return true;
 		}

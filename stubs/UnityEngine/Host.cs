@@ -122,19 +122,26 @@ namespace UnityEngine
 		/// <summary>Calls the method of that name on the component, with the value when it takes one.</summary>
 		internal static bool Message(Component c, string name, object value = null)
 		{
-			string key = c.GetType().FullName + "." + name;
-			MethodInfo m;
-			if (!methods.TryGetValue(key, out m))
-			{
-				for (Type t = c.GetType(); m == null && t != null; t = t.BaseType)
-					foreach (MethodInfo candidate in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-						if (candidate.Name == name && candidate.GetParameters().Length <= 1) { m = candidate; break; }
-				methods[key] = m;
-			}
+			MethodInfo m = Receiver(c.GetType(), name);
 			if (m == null) return false;
 			try { m.Invoke(c, m.GetParameters().Length == 0 ? null : new object[] { value }); }
 			catch (TargetInvocationException e) { Console.Error.WriteLine(e.InnerException); }
 			return true;
+		}
+
+		/// <summary>The method of that name (public or not, with at most one parameter) on the type or its bases, looked up once.</summary>
+		static MethodInfo Receiver(Type type, string name)
+		{
+			string key = type.FullName + "." + name;
+			MethodInfo m;
+			if (!methods.TryGetValue(key, out m))
+			{
+				for (Type t = type; m == null && t != null; t = t.BaseType)
+					foreach (MethodInfo candidate in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+						if (candidate.Name == name && candidate.GetParameters().Length <= 1) { m = candidate; break; }
+				methods[key] = m;
+			}
+			return m;
 		}
 
 		static void Walk(Transform t, List<Component> into)
@@ -177,7 +184,7 @@ namespace UnityEngine
 			{
 				bool receives = false;
 				foreach (Component c in r.gameObject.components)
-					if (c is MonoBehaviour && c.GetType().GetMethod("OnTriggerEnter", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null) receives = true;
+					if (c is MonoBehaviour && Receiver(c.GetType(), "OnTriggerEnter") != null) receives = true;
 				if (!receives) continue;
 				foreach (BoxCollider o in boxes)
 				{
