@@ -70,7 +70,8 @@ public static class Game
 		return clip;
 	}
 
-	/// <summary>Missing art: every Texture, Material and AudioClip field (and array entry) gets a blank named after it.</summary>
+	/// <summary>Missing art: every Texture, Material and AudioClip field (and array entry) gets a blank named after it,
+	/// and every GUIStyle field a plain style of that name.</summary>
 	public static void Placeholders(object script)
 	{
 		foreach (FieldInfo f in script.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
@@ -78,6 +79,7 @@ public static class Game
 			Type t = f.FieldType;
 			Array array = f.GetValue(script) as Array;
 			if (IsArt(t) && f.GetValue(script) == null) f.SetValue(script, Blank(t, f.Name));
+			else if (t == typeof(GUIStyle)) f.SetValue(script, new GUIStyle { name = f.Name });
 			else if (array != null && IsArt(t.GetElementType()))
 				for (int i = 0; i < array.Length; i++) array.SetValue(Blank(t.GetElementType(), f.Name + "[" + i + "]"), i);
 		}
@@ -108,7 +110,6 @@ public static class Game
 		gun.scopeMaterialsSwitch = new Material[2]; gun.reticleMaterialsSwitch = new Material[2]; gun.reticleLightMaterialsSwitch = new Material[2];
 		gun.soundFireSlots = new AudioClip[12]; gun.soundReloadSlots = new AudioClip[12];
 		Placeholders(gun);
-		gun.mySkin = new GUIStyle(); gun.skinSmallWhiteText = new GUIStyle(); gun.greenText = new GUIStyle(); gun.redText = new GUIStyle(); gun.grayText = new GUIStyle();
 
 		gun.gunSlots = Count(1, 12);
 		gun.gunUnlocked = new int[] { 1, 1, 1, 0, 0, 0, 0, 0, 0, 0, 0, 0 };
@@ -154,7 +155,7 @@ public static class Game
 		hole.AddComponent<Animation>().AddClip(Clip(0.5f, "MakeInvisible", 2.5f, "MakeVisible"), "ScopeHoleSwitch");
 
 		GameObject body = Child(rig, "ColliderBody");
-		Box(body, "PlayerCollider", new Vector3(0.2f, 0.2f, 10));
+		Box(body, "PlayerCollider", new Vector3(0.1f, 0.1f, 10));
 		body.AddComponent<classPlayerCollider>().healthDecrement = 10;
 		Box(Child(rig, "PlayerNear"), "PlayerNear", new Vector3(4, 4, 10));
 

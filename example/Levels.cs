@@ -87,12 +87,12 @@ public static class Levels
 		script.frameDelayDeath = 0.05f;
 		script.hideDelta = 0.3f;
 		script.colliderDelta = 0.6f;
-		script.engageDelay = 1;
+		script.engageDelay = 3;
 		script.engageRndLower = -1;
 		script.engageRndUpper = 1;
 		script.isRespawning = true;
-		script.respawnTime = 2;
-		script.respawnNumberMax = 3;
+		script.respawnTime = 1;
+		script.respawnNumberMax = 5;
 		script.hasBloodSplash = true;
 		script.isVisibleToOthers = true;
 		script.moveSpeedDefined = 3;
@@ -104,7 +104,7 @@ public static class Levels
 	static void Hostage(GameObject captor)
 	{
 		GameObject h = Game.Child(captor, "Hostage");
-		h.transform.localPosition = new Vector3(-1.2f, 0, -1);
+		h.transform.localPosition = new Vector3(-2.4f, 0, -1);
 		h.AddComponent<Renderer>();
 		Game.Box(Game.Child(h, "HostColliderBody"), "HostageBody", new Vector3(1, 2, 0.5f));
 		GameObject head = Game.Child(h, "HostColliderHead");

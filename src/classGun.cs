@@ -1987,6 +1987,11 @@ public class classGun : MonoBehaviour
 		}
 		if (!mainMenuOn)
 		{
+			GUI.color = new Color(1, 1, 1, textureDamageAlpha);
+			GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), textureDamage);
+			GUI.color = new Color(1, 1, 1, textureDeathAlpha);
+			GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), textureDeath);
+			GUI.color = Color.white;
 			if (!completeOn)
 			{
             GUI.DrawTexture(new Rect(Screen.width / 2 + 30, 5, 97, 37), texTimerBG);

@@ -138,7 +138,7 @@ public class FoesTests
 		Assert.Equal(0, car.speed);
 		Assert.False(car.transform.Find("ParticlesDust").GetComponent<ParticleSystem>().isPlaying);
 		Assert.Equal(driver.hideFrames[1], driver.frameNumber);
-		Game.Wait(2);
+		Game.Wait(3);
 		Assert.False(gunman.isHidden);
 	}
 

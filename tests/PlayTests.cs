@@ -91,7 +91,7 @@ public class PlayTests
 		Assert.True(enemy.isDead);
 		Assert.Equal(1, classGun.EnemyCount);
 		Assert.Equal(1, GameObject.Find("Blood").GetComponent<Renderer>().material.color.a);
-		Assert.Contains(Host.Screen(), l => l.StartsWith("object SmokeSprite") && l.EndsWith(" 194.5"));
+		Assert.Contains(Host.Screen(), l => l.StartsWith("object SmokeSprite") && l.Contains(" 194.5 "));
 	}
 
 	[Fact]

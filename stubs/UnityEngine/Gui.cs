@@ -8,11 +8,16 @@ namespace UnityEngine
 {
 	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
 
-	public class GUIStyle { }
+	public class GUIStyle
+	{
+		public string name;
+	}
 
 	/// <summary>Records what OnGUI draws (screen pixels, origin top-left) into Host.drawn.</summary>
 	public static class GUI
 	{
+		/// <summary>The tint of what is drawn next; a texture drawn with alpha 0 is not seen.</summary>
+		public static Color color { get; set; } = Color.white;
 		internal static readonly Stack<Rect> groups = new Stack<Rect>();
 		static Rect Place(Rect r)
 		{
@@ -26,11 +31,14 @@ namespace UnityEngine
 		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode)
 		{
 			if (image == null) { Console.Error.WriteLine("GUI.DrawTexture: texture is null"); return; }
-			Host.drawn.Add(new KeyValuePair<string, Rect>("texture " + image.name, Place(position)));
+			if (color.a <= 0) return;
+			Rect r = Place(position);
+			Host.drawn.Add("texture " + image.name + " " + Host.N(r.x) + " " + Host.N(r.y) + " " + Host.N(r.width) + " " + Host.N(r.height));
 		}
 		public static void Label(Rect position, string text, GUIStyle style)
 		{
-			Host.drawn.Add(new KeyValuePair<string, Rect>("label " + text, Place(position)));
+			Rect r = Place(position);
+			Host.drawn.Add("label " + text + " " + Host.N(r.x) + " " + Host.N(r.y) + " " + style?.name);
 		}
 		/// <summary>True for the first button that holds this frame's click; that button uses the click up.</summary>
 		public static bool Button(Rect position, string text, GUIStyle style)

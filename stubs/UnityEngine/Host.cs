@@ -22,8 +22,8 @@ namespace UnityEngine
 		internal static readonly List<GameObject> roots = new List<GameObject>();
 		internal static readonly List<Routine> routines = new List<Routine>();
 		internal static readonly List<GameObject> destroyQueue = new List<GameObject>();
-		internal static List<KeyValuePair<string, Rect>> drawn = new List<KeyValuePair<string, Rect>>();
-		static List<KeyValuePair<string, Rect>> lastDrawn = new List<KeyValuePair<string, Rect>>();
+		internal static List<string> drawn = new List<string>();
+		static List<string> lastDrawn = new List<string>();
 		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 		static HashSet<KeyValuePair<Collider, Collider>> touching = new HashSet<KeyValuePair<Collider, Collider>>();
@@ -76,7 +76,7 @@ namespace UnityEngine
 			routines.RemoveAll(r => r.iterator == null);
 			foreach (Component c in Components()) if (c is Animation) ((Animation)c).Step();
 			foreach (MonoBehaviour mb in Behaviours()) if (mb.started) Message(mb, "LateUpdate");
-			drawn = new List<KeyValuePair<string, Rect>>();
+			drawn = new List<string>();
 			GUI.groups.Clear();
 			foreach (MonoBehaviour mb in Behaviours()) if (mb.started) Message(mb, "OnGUI");
 			lastDrawn = drawn;
@@ -250,23 +250,22 @@ namespace UnityEngine
 			foreach (Component c in all) if (c is MonoBehaviour) Message(c, "Awake");
 		}
 
-		/// <summary>What the last frame showed: "texture NAME X Y W H" and "label TEXT X Y" for the GUI, then
-		/// "object NAME X Y Z" for each object whose renderer is on and whose alpha is above 0.</summary>
+		/// <summary>What the last frame showed: "texture NAME X Y W H" and "label TEXT X Y STYLE" for the GUI, then
+		/// "object NAME X Y Z MATERIAL" for each object whose renderer is on and whose alpha is above 0, and
+		/// "camera NAME FOV" for each enabled camera.</summary>
 		public static List<string> Screen()
 		{
-			List<string> lines = new List<string>();
-			foreach (KeyValuePair<string, Rect> d in lastDrawn)
-				lines.Add(d.Key.StartsWith("label ") ? d.Key + " " + N(d.Value.x) + " " + N(d.Value.y)
-					: d.Key + " " + N(d.Value.x) + " " + N(d.Value.y) + " " + N(d.Value.width) + " " + N(d.Value.height));
+			List<string> lines = new List<string>(lastDrawn);
 			foreach (Component c in Components())
 			{
 				Renderer r = c as Renderer;
 				if (r == null || !r.enabled || r.material.color.a <= 0) continue;
 				Vector3 p = r.transform.position;
-				lines.Add("object " + r.gameObject.name + " " + N(p.x) + " " + N(p.y) + " " + N(p.z));
+				lines.Add("object " + r.gameObject.name + " " + N(p.x) + " " + N(p.y) + " " + N(p.z) + " " + r.material.name);
 			}
+			foreach (Camera camera in All<Camera>()) if (camera.enabled) lines.Add("camera " + camera.gameObject.name + " " + N(camera.fieldOfView));
 			return lines;
 		}
-		static string N(float v) { return v.ToString("0.##", CultureInfo.InvariantCulture); }
+		internal static string N(float v) { return v.ToString("0.##", CultureInfo.InvariantCulture); }
 	}
 }

@@ -156,7 +156,7 @@ namespace UnityEngine
 	{
 		public float r, g, b, a;
 		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-		internal static Color white { get { return new Color(1, 1, 1, 1); } }
+		public static Color white { get { return new Color(1, 1, 1, 1); } }
 	}
 
 	public struct Rect

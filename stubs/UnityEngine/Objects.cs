@@ -120,7 +120,10 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
 	}
 
-	public class Behaviour : Component { }
+	public class Behaviour : Component
+	{
+		public bool enabled = true;
+	}
 
 	public class Coroutine { }
 
