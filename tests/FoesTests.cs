@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -69,11 +70,12 @@ public class FoesTests
 		Game.Wait(1);
 		Assert.Equal(0, car.speed);
 		Assert.False(car.isDead);
+		Assert.False(Play.Shows("textureDamage"));
 		for (int i = 0; i < 2400 && classGun.health == 100; i++) Game.Wait(0.025f);
 		Assert.False(gunman.isHidden);
 		Assert.Null(gunman.bulletScript[0].transform.parent);
 		Assert.InRange(classGun.health, 91, 100);
-		Assert.True(classGun.textureDamageAlpha > 0.9f);
+		Assert.Contains("texture textureDamage 0 0 854 480", Host.Screen());
 		Assert.Contains("bulletHit", Host.sounds);
 		Assert.Contains("bulletFly", Host.sounds);
 		for (int i = 0; i < 4800 && !Play.Gun.isPlayerDead; i++) Game.Wait(0.025f);
@@ -81,9 +83,10 @@ public class FoesTests
 		Game.Wait(1.1f);
 		Assert.Equal(56, Play.Gun.transform.rotation.eulerAngles.z, 1);
 		Game.Wait(2.5f);
-		Assert.Equal(0.8f, Play.Gun.textureDeathAlpha, 2);
+		Assert.Contains("texture textureDeath 0 0 854 480", Host.Screen());
 		Game.Wait(2);
-		Assert.True(Play.Shows("textTooBad"));
+		List<string> screen = Host.Screen();
+		Assert.InRange(screen.IndexOf("texture textureDeath 0 0 854 480"), 0, screen.FindIndex(l => l.StartsWith("texture textTooBad ")));
 	}
 
 	[Fact]
@@ -226,23 +229,21 @@ public class FoesTests
 	[Fact]
 	public void KillTotalWinsUnlocksAndSavesTheNextLevel()
 	{
-		string prefs = Path.GetTempFileName();
-		File.WriteAllLines(prefs, new[] { "isLevel_9_unlocked=1" });
-		Play.Launch(prefs);
-		Play.StartLevel(9);
+		string prefs = Play.Launch();
+		Play.StartLevel(1);
 		string[] names = { "EnemyAhead", "EnemyMoving", "EnemyWithHostage" };
-		for (int i = 0; i < 40 && classGun.EnemyCount < 4; i++)
+		for (int i = 0; i < 400 && classGun.EnemyCount < 16; i++)
 		{
 			classEnemy e = Enemy(names[i % 3]);
 			if (e.isDead || !e.transform.Find("ColliderBody").GetComponent<Collider>().enabled) { Game.Wait(0.5f); continue; }
 			Play.Shoot(() => e.transform.Find("ColliderBody").position + new Vector3(0.4f + e.moveSpeed * 0.3f, 0, 0));
 		}
-		Assert.Equal(4, classGun.EnemyCount);
+		Assert.Equal(16, classGun.EnemyCount);
 		Game.Wait(2.1f);
 		Assert.True(Play.Shows("textGoodJob"));
-		Assert.Equal(1, Play.Gun.targetUnlocked[9]);
-		Assert.Contains("isLevel_10_unlocked=1", File.ReadAllText(prefs));
+		Assert.Equal(1, Play.Gun.targetUnlocked[1]);
+		Assert.Contains("isLevel_2_unlocked=1", File.ReadAllText(prefs));
 		Play.Tap("texButtonsNext");
-		Assert.True(Play.Shows("missionDiscription[9]"));
+		Assert.True(Play.Shows("missionDiscription[1]"));
 	}
 }

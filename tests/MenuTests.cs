@@ -159,9 +159,10 @@ public class MenuTests
 		Assert.True(Play.Shows("texButtonsBag"));
 		Game.Wait(60);
 		Assert.Contains(Host.Screen(), l => l.StartsWith("label 01 "));
-		classGun.health = 15;
+		Assert.Contains("label 100 502 12 skinSmallWhiteText", Host.Screen());
+		classGun.health = 20;
 		Game.Wait(0.05f);
-		Assert.Contains(Host.Screen(), l => l.StartsWith("label 15 "));
+		Assert.Contains("label 20 502 12 redText", Host.Screen());
 	}
 
 	[Fact]

@@ -163,11 +163,10 @@ public class PlayTests
 	{
 		Play.Launch();
 		Play.StartLevel(1);
-		Renderer reticle = Play.Gun.ScopesTransforms[0].Find("reticle").GetComponent<Renderer>();
 		Play.Tap("btnIllum");
-		Assert.Equal("reticleLightMaterials[0]", reticle.material.name);
+		Assert.Contains("object reticle 100 2.01 0 reticleLightMaterials[0]", Host.Screen());
 		Play.Tap("btnIllum");
-		Assert.Equal("reticleMaterials[0]", reticle.material.name);
+		Assert.Contains("object reticle 100 2.01 0 reticleMaterials[0]", Host.Screen());
 	}
 
 	[Fact]
@@ -183,14 +182,13 @@ public class PlayTests
 		Play.Tap("btnGun[3]");
 		Play.Tap("btnEngage");
 		Game.Wait(2.5f);
-		Camera camera = Play.Gun.ScopeCamera.GetComponent<Camera>();
 		Assert.True(Play.Shows("btnZoom"));
 		Game.Hold(237, 190, 0.5f);
-		Assert.Equal(9 - 5 * 0.5f, camera.fieldOfView, 2);
+		Assert.Contains("camera CameraScope 6.5", Host.Screen());
 		Game.Hold(237, 190, 2);
-		Assert.Equal(3.4f, camera.fieldOfView);
+		Assert.Contains("camera CameraScope 3.4", Host.Screen());
 		Game.Hold(237, 290, 10);
-		Assert.Equal(12, camera.fieldOfView);
+		Assert.Contains("camera CameraScope 12", Host.Screen());
 	}
 
 	[Fact]
