@@ -146,7 +146,7 @@ public class classEnemy : MonoBehaviour
             // With float bounds the chance of acting depends on how much of
             // engageRndLower..engageRndUpper lies at or above zero; a range wholly below zero
             // means the enemy never moves or changes cover.
-            if (Random.Range(engageRndLower,engageRndUpper) >= 0 )
+            if (!isDead && Random.Range(engageRndLower,engageRndUpper) >= 0 )
             {
                 if (!isInLeftShelter) StartCoroutine(this.MovingLeft()); else StartCoroutine(this.MovingRight());
             }
@@ -456,9 +456,11 @@ public class classEnemy : MonoBehaviour
             this.frameNumber = 0;
             this.isDead = false;
             // Marked hidden so Fire does not shoot during the short delay before the sprite
-            // becomes visible again.
+            // becomes visible again; an enemy without shelter, which Engage unhides only once,
+            // comes out again after it.
             this.isHidden = true;
             yield return new WaitForSeconds(0.2f);
+            if (!this.hasShelter) this.isHidden = false;
             var x = ((Component)transform).GetComponent<Renderer>().material.color;
             x.a = 1f;
             ((Component)transform).GetComponent<Renderer>().material.color = x;

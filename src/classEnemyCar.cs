@@ -104,7 +104,9 @@ public class classEnemyCar : MonoBehaviour
 	public virtual IEnumerator  CarStop()
 	{
 		// Speed falls by 0.3 every 0.1 s, so a car at 3 stops in about 1 s; the crew alarm starts
-		// only after the stop.
+		// only after the stop. once2 keeps a later hit or the driver's death from running it again.
+		if (once2 == 1) yield break;
+		once2 = 1;
 		while (speed>0)
 		{
 			speed-=0.3f;
@@ -123,7 +125,7 @@ public class classEnemyCar : MonoBehaviour
 	public virtual void  TyreExplosion()
 	{ 
 		if (!isDead) frameNumber = 19;
-		// Runs even when already dead, so repeated hits can start overlapping CarStop coroutines.
+		// Runs even when already dead; CarStop itself runs only once.
 		StartCoroutine(CarStop());
 		transform.Find("EnemyDriver").GetComponent<classEnemy>().AlarmForDriver();
 	}

@@ -1186,7 +1186,8 @@ public class classGun : MonoBehaviour
             InitializeGunAttributes();
 
         }
-		// Illumination is never carried over to the new scope.
+		// Illumination is never carried over to the new scope: the one put away gets its unlit reticle back.
+		ScopesToSwitch[switchCase ? 1 : 0].Find("reticle").transform.GetComponent<Renderer>().material = reticleMaterialsSwitch[switchCase ? 1 : 0];
 		lightOn = false;
         switchCase = !switchCase;
     }

@@ -68,7 +68,7 @@ public class classZombieInst : MonoBehaviour
 	{
 		// The win needs every spawned enemy dead after the last wave; once keeps winCase from
 		// being set again.
-		if(zombieDeadCount >= zombieCount && waveNumber >= waveNumberMax && once == 0){
+		if(zombieDeadCount >= zombieCount && waveNumber > waveNumberMax && once == 0){
 			once = 1;
 			classGun.winCase = true;
 		}

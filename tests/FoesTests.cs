@@ -47,6 +47,28 @@ public class FoesTests
 	}
 
 	[Fact]
+	public void AnEnemyInTheOpenKilledAfterItEngagedFiresAgainOnceRespawned()
+	{
+		Play.Launch();
+		Play.StartLevel(1);
+		classEnemy ahead = Enemy("EnemyAhead");
+		classGun.alarm = true;
+		Game.Wait(ahead.engageDelay + 0.5f);
+		Play.Shoot(Body(ahead));
+		Assert.True(ahead.isDead);
+		for (int i = 0; i < 400 && ahead.respawnNumber == 0; i++) Game.Wait(0.025f);
+		Game.Wait(0.25f);
+		bool fired = false;
+		for (int i = 0; i < 200 && !fired; i++)
+		{
+			Game.Wait(0.025f);
+			fired = ahead.childFlashScript.GetComponent<Renderer>().material.color.a == 1;
+		}
+		Assert.False(ahead.isHidden);
+		Assert.True(fired);
+	}
+
+	[Fact]
 	public void AnEnemyPastItsLastRespawnStaysGone()
 	{
 		Play.Launch();
@@ -221,9 +243,11 @@ public class FoesTests
 			else Play.Shoot(Lead(next, "ZombieHead"));
 		}
 		Assert.True(classGun.winCase);
-		Assert.Equal(2, GameObject.Find("ZombieInst").GetComponent<classZombieInst>().waveNumber);
+		Assert.Equal(3, GameObject.Find("ZombieInst").GetComponent<classZombieInst>().waveNumber);
+		int spawned = classZombieInst.zombieCount;
 		Game.Wait(2.1f);
 		Assert.True(Play.Shows("textGoodJob"));
+		Assert.Equal(spawned, classZombieInst.zombieCount);
 	}
 
 	[Fact]
