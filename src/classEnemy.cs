@@ -124,6 +124,7 @@ public class classEnemy : MonoBehaviour
                         StartCoroutine(this.Fire());
                         StartCoroutine(this.Engage());
                     }
+                    else this.once = 0;
                 }
                 else
                 {
@@ -133,6 +134,7 @@ public class classEnemy : MonoBehaviour
                         StartCoroutine(this.Fire());
                         StartCoroutine(this.EngageMoving());
                     }
+                    else this.once = 0;
                 }
             }
 
@@ -494,8 +496,9 @@ public class classEnemy : MonoBehaviour
         }
 
 
-        // once latches after the first alarm so Alarm runs a single time per enemy; enemies in a
-        // car never start it here and react through AlarmForDriver instead.
+        // once latches after the first alarm so Alarm runs a single time per enemy, or again when it
+        // found the enemy dead; enemies in a car never start it here and react through
+        // AlarmForDriver instead.
         if (classGun.alarm && once == 0)
         {
             once = 1;

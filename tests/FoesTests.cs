@@ -18,6 +18,17 @@ public class FoesTests
 
 	static Func<Vector3> Body(Component c, float dx = 0) { return () => c.transform.Find("ColliderBody").position + new Vector3(dx, 0, 0); }
 
+	/// <summary>Whether the enemy's shot flash shows within this many seconds.</summary>
+	static bool FiresWithin(classEnemy e, float seconds)
+	{
+		for (int i = 0; i < seconds * Game.FrameRate; i++)
+		{
+			Game.Wait(0.025f);
+			if (e.childFlashScript.GetComponent<Renderer>().material.color.a == 1) return true;
+		}
+		return false;
+	}
+
 	[Fact]
 	public void AlarmedEnemiesHideMoveDieFadeAndRespawn()
 	{
@@ -44,6 +55,7 @@ public class FoesTests
 		Assert.False(ahead.isDead);
 		Assert.Equal(1, ahead.respawnNumber);
 		Assert.Equal(1, ahead.GetComponent<Renderer>().material.color.a);
+		Assert.True(FiresWithin(ahead, ahead.engageDelay + 2));
 	}
 
 	[Fact]
@@ -58,14 +70,8 @@ public class FoesTests
 		Assert.True(ahead.isDead);
 		for (int i = 0; i < 400 && ahead.respawnNumber == 0; i++) Game.Wait(0.025f);
 		Game.Wait(0.25f);
-		bool fired = false;
-		for (int i = 0; i < 200 && !fired; i++)
-		{
-			Game.Wait(0.025f);
-			fired = ahead.childFlashScript.GetComponent<Renderer>().material.color.a == 1;
-		}
 		Assert.False(ahead.isHidden);
-		Assert.True(fired);
+		Assert.True(FiresWithin(ahead, 5));
 	}
 
 	[Fact]
