@@ -61,21 +61,21 @@ public class classEnemy : MonoBehaviour
     {
         // The five child bullet objects must exist under these exact names and bulletScript must
         // already hold at least five slots.
-        bulletScript[0] = (classEnemyBullet)((Component)transform.Find("EnemyBullets1")).GetComponent(typeof(classEnemyBullet));
-        bulletScript[1] = (classEnemyBullet)((Component)transform.Find("EnemyBullets2")).GetComponent(typeof(classEnemyBullet));
-        bulletScript[2] = (classEnemyBullet)((Component)transform.Find("EnemyBullets3")).GetComponent(typeof(classEnemyBullet));
-        bulletScript[3] = (classEnemyBullet)((Component)transform.Find("EnemyBullets4")).GetComponent(typeof(classEnemyBullet));
-        bulletScript[4] = (classEnemyBullet)((Component)transform.Find("EnemyBullets5")).GetComponent(typeof(classEnemyBullet));
+        bulletScript[0] = transform.Find("EnemyBullets1").GetComponent<classEnemyBullet>();
+        bulletScript[1] = transform.Find("EnemyBullets2").GetComponent<classEnemyBullet>();
+        bulletScript[2] = transform.Find("EnemyBullets3").GetComponent<classEnemyBullet>();
+        bulletScript[3] = transform.Find("EnemyBullets4").GetComponent<classEnemyBullet>();
+        bulletScript[4] = transform.Find("EnemyBullets5").GetComponent<classEnemyBullet>();
         
         
         // Only world y is stored for both colliders, since hiding moves them vertically and
         // Respawn restores just that axis.
-        colliderInitialPos[0] = ((Component)(((Component)transform.Find("ColliderBody")).transform)).transform.position.y;
-        colliderInitialPos[1] = ((Component)(((Component)transform.Find("ColliderHead")).transform)).transform.position.y;
+        colliderInitialPos[0] = transform.Find("ColliderBody").position.y;
+        colliderInitialPos[1] = transform.Find("ColliderHead").position.y;
         
         if (hasBloodSplash)
         {
-            var Blood = ((Component)transform.Find("Blood")).transform;
+            var Blood = transform.Find("Blood");
             Color colorBlood = Blood.GetComponent<Renderer>().material.color;
             // Blood starts fully transparent and Death makes it opaque.
             colorBlood.a = 0;
@@ -251,39 +251,39 @@ public class classEnemy : MonoBehaviour
             // becomes shootable straight away.
             if (this.isHidden)
             {
-                float num = this.hideFrames[0];
-                while (num <= this.hideFrames[1])
+                float frame = this.hideFrames[0];
+                while (frame <= this.hideFrames[1])
                 {
-                    var x1 = transform.position;
+                    var pos = transform.position;
 
                     // Each hide frame shifts the body by hideDelta toward setSign and the
                     // colliders up by colliderDelta; Hide applies the exact opposite per frame
                     // over the same frame span, so positions only return to the start if the two
                     // are always paired.
-                    x1.x = transform.position.x + (this.hideDelta * this.setSign);
-                    transform.position = x1;
+                    pos.x = transform.position.x + (this.hideDelta * this.setSign);
+                    transform.position = pos;
                     
-                    var x2 = ((Component)(((Component)transform.Find("ColliderBody")).transform)).transform.position;
+                    var bodyPos = transform.Find("ColliderBody").position;
                     
-                    x2.y = ((Component)(((Component)transform.Find("ColliderBody")).transform)).transform.position.y + colliderDelta;
-                    ((Component)(((Component)transform.Find("ColliderBody")).transform)).transform.position = x2;
+                    bodyPos.y = transform.Find("ColliderBody").position.y + colliderDelta;
+                    transform.Find("ColliderBody").position = bodyPos;
                     
-                    var x3 = ((Component)(((Component)transform.Find("ColliderHead")).transform)).transform.position;
-                    x3.y = ((Component)(((Component)transform.Find("ColliderHead")).transform)).transform.position.y + colliderDelta;
-                    ((Component)(((Component)transform.Find("ColliderHead")).transform)).transform.position = x3;
+                    var headPos = transform.Find("ColliderHead").position;
+                    headPos.y = transform.Find("ColliderHead").position.y + colliderDelta;
+                    transform.Find("ColliderHead").position = headPos;
 
 
-                    this.frameNumber = num;
+                    this.frameNumber = frame;
                     yield return new WaitForSeconds(this.frameDelayHide);
-                    num++;
+                    frame++;
                 }
                 this.isHidden = false;
-                this.muzzlePosition = ((Component)(((Component)transform.Find("EnemyShotSprite")).transform)).transform.position;
+                this.muzzlePosition = transform.Find("EnemyShotSprite").position;
                 this.isInFirePose = true;
 
             }
-            ((Component)(((Component)transform.Find("ColliderHead")).transform)).GetComponent<Collider>().enabled = true;
-            ((Component)(((Component)transform.Find("ColliderBody")).transform)).GetComponent<Collider>().enabled = true;
+            transform.Find("ColliderHead").GetComponent<Collider>().enabled = true;
+            transform.Find("ColliderBody").GetComponent<Collider>().enabled = true;
         }
     }
 
@@ -302,28 +302,28 @@ public class classEnemy : MonoBehaviour
                 // go off first so the enemy cannot be hit while ducking.
                 this.isHidden = true;
                 this.isInFirePose = false;
-                ((Component) ((Component) transform.Find("ColliderHead")).transform).GetComponent<Collider>().enabled = false;
-                ((Component) ((Component) transform.Find("ColliderBody")).transform).GetComponent<Collider>().enabled = false;
-                var num = this.hideFrames[1];
-                while (num >= this.hideFrames[0])
+                transform.Find("ColliderHead").GetComponent<Collider>().enabled = false;
+                transform.Find("ColliderBody").GetComponent<Collider>().enabled = false;
+                var frame = this.hideFrames[1];
+                while (frame >= this.hideFrames[0])
                 {
-                    var x1 = transform.position;
+                    var pos = transform.position;
 
-                    x1.x = transform.position.x - (this.hideDelta * this.setSign);
-                    transform.position = x1;
+                    pos.x = transform.position.x - (this.hideDelta * this.setSign);
+                    transform.position = pos;
                     
-                    var x2 = ((Component)(((Component)transform.Find("ColliderBody")).transform)).transform.position;
+                    var bodyPos = transform.Find("ColliderBody").position;
                     
-                    x2.y = ((Component)(((Component)transform.Find("ColliderBody")).transform)).transform.position.y - colliderDelta;
-                    ((Component)(((Component)transform.Find("ColliderBody")).transform)).transform.position = x2;
+                    bodyPos.y = transform.Find("ColliderBody").position.y - colliderDelta;
+                    transform.Find("ColliderBody").position = bodyPos;
                     
-                    var x3 = ((Component)(((Component)transform.Find("ColliderHead")).transform)).transform.position;
-                    x3.y = ((Component)(((Component)transform.Find("ColliderHead")).transform)).transform.position.y - colliderDelta;
-                    ((Component)(((Component)transform.Find("ColliderHead")).transform)).transform.position = x3;
+                    var headPos = transform.Find("ColliderHead").position;
+                    headPos.y = transform.Find("ColliderHead").position.y - colliderDelta;
+                    transform.Find("ColliderHead").position = headPos;
 
-                    this.frameNumber = num;
+                    this.frameNumber = frame;
                     yield return new WaitForSeconds(this.frameDelayHide);
-                    num--;
+                    frame--;
                 }
             }
         }
@@ -377,12 +377,12 @@ public class classEnemy : MonoBehaviour
             StartCoroutine(childHostageScript.HostageDown());
         }
         
-        if (isDriver) StartCoroutine(((classEnemyCar)((Component)transform.parent).gameObject.GetComponent(typeof(classEnemyCar))).CarStop());
+        if (isDriver) StartCoroutine(transform.parent.gameObject.GetComponent<classEnemyCar>().CarStop());
 
         
         if (hasBloodSplash)
         {
-            var Blood = ((Component)transform.Find("Blood")).transform;
+            var Blood = transform.Find("Blood");
             Color colorBlood = Blood.GetComponent<Renderer>().material.color;
             colorBlood.a = 1;
             Blood.GetComponent<Renderer>().material.color = colorBlood;    
@@ -394,20 +394,20 @@ public class classEnemy : MonoBehaviour
         if (!this.isDead)
         {
             this.isDead = true;
-            var num = this.deathFrames[0];
+            var frame = this.deathFrames[0];
 
-            while (num <= this.deathFrames[1])
+            while (frame <= this.deathFrames[1])
             {
-                this.frameNumber = num;
+                this.frameNumber = frame;
                 yield return new WaitForSeconds(this.frameDelayDeath);
-                num++;
+                frame++;
             }
             if (this.hasHostage)
             {
                 this.StartCoroutine(this.childHostageScript.HostageHide());
             }
-            ((Component) ((Component) transform.Find("ColliderHead")).transform).GetComponent<Collider>().enabled = false;
-            ((Component) ((Component) transform.Find("ColliderBody")).transform).GetComponent<Collider>().enabled = false;
+            transform.Find("ColliderHead").GetComponent<Collider>().enabled = false;
+            transform.Find("ColliderBody").GetComponent<Collider>().enabled = false;
 
             this.StartCoroutine(this.Disappear());
         }
@@ -421,9 +421,8 @@ public class classEnemy : MonoBehaviour
         // three second pause.
         for (int i = 0; i <= 20; i++)
         {
-            float newAlpha = GetComponent<Renderer>().material.color.a - 0.05f;
             var color = GetComponent<Renderer>().material.color;
-            color.a = newAlpha;
+            color.a -= 0.05f;
             GetComponent<Renderer>().material.color = color;
             yield return new WaitForSeconds(0.1f);
         }
@@ -443,15 +442,13 @@ public class classEnemy : MonoBehaviour
 
             // Restores the collider heights recorded in Start, undoing any net hide or unhide
             // offset left at death.
-            var i = colliderInitialPos[0];
-            var x1 = ((Component)(((Component)transform.Find("ColliderBody")).transform)).transform.position;
-            x1.y = i;
-            ((Component)(((Component)transform.Find("ColliderBody")).transform)).transform.position = x1;
+            var bodyPos = transform.Find("ColliderBody").position;
+            bodyPos.y = colliderInitialPos[0];
+            transform.Find("ColliderBody").position = bodyPos;
             
-            var j = colliderInitialPos[1];
-            var x2 = ((Component)(((Component)transform.Find("ColliderHead")).transform)).transform.position;
-            x2.y = j;
-            ((Component)(((Component)transform.Find("ColliderHead")).transform)).transform.position = x2;
+            var headPos = transform.Find("ColliderHead").position;
+            headPos.y = colliderInitialPos[1];
+            transform.Find("ColliderHead").position = headPos;
             
  
             this.transform.position = initialPos;
@@ -463,12 +460,12 @@ public class classEnemy : MonoBehaviour
             this.isHidden = true;
             yield return new WaitForSeconds(0.2f);
             if (!this.hasShelter) this.isHidden = false;
-            var x = ((Component)transform).GetComponent<Renderer>().material.color;
-            x.a = 1f;
-            ((Component)transform).GetComponent<Renderer>().material.color = x;
+            var color = GetComponent<Renderer>().material.color;
+            color.a = 1f;
+            GetComponent<Renderer>().material.color = color;
             this.respawnNumber++;
-            ((Component) transform.Find("ColliderHead").transform).GetComponent<Collider>().enabled = true;
-            ((Component) transform.Find("ColliderBody").transform).GetComponent<Collider>().enabled = true;
+            transform.Find("ColliderHead").GetComponent<Collider>().enabled = true;
+            transform.Find("ColliderBody").GetComponent<Collider>().enabled = true;
             if (this.hasHostage)
             {
                 this.childHostageScript.HostageRespawn();
