@@ -406,8 +406,8 @@ public class classGun : MonoBehaviour
 
 		gameStoped = true;
 		
-		childFlashScript = (classShotFlash)(GetComponentInChildren(typeof(classShotFlash)));
-		childScopeScript = (classScope)(GetComponentInChildren(typeof(classScope)));
+		childFlashScript = (classShotFlash)GetComponentInChildren(typeof(classShotFlash));
+		childScopeScript = (classScope)GetComponentInChildren(typeof(classScope));
 		
 		InitializeGunAttributes();
 		
@@ -775,11 +775,11 @@ public class classGun : MonoBehaviour
 		SphereHelper[3] = GameObject.Find("SphereHelper4").transform;
 		SphereHelper[4] = GameObject.Find("SphereHelper5").transform;
 		
-		SphereScript[0] = (classSphereHelper)(GameObject.Find("SphereHelper1").GetComponent(typeof(classSphereHelper)));
-		SphereScript[1] = (classSphereHelper)(GameObject.Find("SphereHelper2").GetComponent(typeof(classSphereHelper)));
-		SphereScript[2] = (classSphereHelper)(GameObject.Find("SphereHelper3").GetComponent(typeof(classSphereHelper)));
-		SphereScript[3] = (classSphereHelper)(GameObject.Find("SphereHelper4").GetComponent(typeof(classSphereHelper)));
-		SphereScript[4] = (classSphereHelper)(GameObject.Find("SphereHelper5").GetComponent(typeof(classSphereHelper)));
+		SphereScript[0] = GameObject.Find("SphereHelper1").GetComponent<classSphereHelper>();
+		SphereScript[1] = GameObject.Find("SphereHelper2").GetComponent<classSphereHelper>();
+		SphereScript[2] = GameObject.Find("SphereHelper3").GetComponent<classSphereHelper>();
+		SphereScript[3] = GameObject.Find("SphereHelper4").GetComponent<classSphereHelper>();
+		SphereScript[4] = GameObject.Find("SphereHelper5").GetComponent<classSphereHelper>();
 
 		// Gameplay input is enabled only after the level scene and its helpers are in place.
 		isPaused = false;
@@ -1240,10 +1240,8 @@ public class classGun : MonoBehaviour
 			// average.
 			angleHor -= shakeAmplitude * 2 * UnityEngine.Random.Range(-2.8f, 2.5f);
 			
-            (transform.Find("Scope")).transform.localPosition = new Vector3(((transform.Find("Scope")).transform.localPosition.x), ((transform.Find("Scope")).transform.localPosition.y) + shakeAmplitude * 0.1f * 1f,
-                ((transform.Find("Scope")).transform.localPosition.z
-                -
-                shakeAmplitude * 0.1f * 1f));
+            transform.Find("Scope").localPosition = new Vector3(transform.Find("Scope").localPosition.x, transform.Find("Scope").localPosition.y + shakeAmplitude * 0.1f * 1f,
+                transform.Find("Scope").localPosition.z - shakeAmplitude * 0.1f * 1f);
 			yield return null;
 		}
 		
@@ -1251,9 +1249,8 @@ public class classGun : MonoBehaviour
 		// small net offset after each shot.
 		for (int i2 = 0; i2 < 10; i2++ )
 		{
-            ((transform.Find("Scope").transform)).localPosition = new Vector3(((transform.Find("Scope").transform)).localPosition.x, ((transform.Find("Scope").transform)).localPosition.y - shakeAmplitude * 0.1f * 0.1f,
-                ((transform.Find("Scope").transform)).localPosition.z + shakeAmplitude * 0.1f * 0.1f
-                );
+            transform.Find("Scope").localPosition = new Vector3(transform.Find("Scope").localPosition.x, transform.Find("Scope").localPosition.y - shakeAmplitude * 0.1f * 0.1f,
+                transform.Find("Scope").localPosition.z + shakeAmplitude * 0.1f * 0.1f);
 
 			angleVert = angleVert + shakeAmplitude*11.3f;
 
@@ -1301,19 +1298,14 @@ public class classGun : MonoBehaviour
 			
 			
 			AudioSource.PlayClipAtPoint(soundFireSlots[gunType-1], transform.position);
-			float color1;
-			float color0 = color1 = 0.3f;
 			// The flash is shown at alpha 0.3 for 0.05 seconds, then hidden by setting alpha to 0.
-			Color col = ((((transform.Find("Flash").transform)).GetComponent<Renderer>().material.color));
-			float color;
-			col.a = color = color0;
-			((transform.Find("Flash").transform)).GetComponent<Renderer>().material.color = col;
+			Color col = transform.Find("Flash").transform.GetComponent<Renderer>().material.color;
+			col.a = 0.3f;
+			transform.Find("Flash").transform.GetComponent<Renderer>().material.color = col;
 			yield return new WaitForSeconds(0.05f);
-			float color2 = 0;
-			Color col2 = ((((transform.Find("Flash").transform)).GetComponent<Renderer>().material.color));
-			float color5;
-			col2.a = color5 = color2;
-			((transform.Find("Flash").transform)).GetComponent<Renderer>().material.color = col2;
+			Color col2 = transform.Find("Flash").transform.GetComponent<Renderer>().material.color;
+			col2.a = 0;
+			transform.Find("Flash").transform.GetComponent<Renderer>().material.color = col2;
 			// The shot starts from one of the five helpers in turn, aimed along the gun with
 			// random scatter in degrees. Reusing them in a ring lets up to five bullets be in
 			// flight at once.
@@ -1358,12 +1350,11 @@ public class classGun : MonoBehaviour
 	/// </summary>
 	public void switchLightOn()
 	{
-	    bool izi = true;
 		lightOn = true;
 	    if ((gunOn)&&(hasLight))
-	        if ((ScopesToSwitch[0].GetComponent<Renderer>().enabled == izi))
-	            (ScopesToSwitch[0].Find("reticle")).transform.GetComponent<Renderer>().material = reticleLightMaterialsSwitch[0];
-					else (ScopesToSwitch[1].Find("reticle").transform).GetComponent<Renderer>().material = reticleLightMaterialsSwitch[1];
+	        if (ScopesToSwitch[0].GetComponent<Renderer>().enabled)
+	            ScopesToSwitch[0].Find("reticle").transform.GetComponent<Renderer>().material = reticleLightMaterialsSwitch[0];
+					else ScopesToSwitch[1].Find("reticle").transform.GetComponent<Renderer>().material = reticleLightMaterialsSwitch[1];
     }
 	
 	/// <summary>
@@ -1371,12 +1362,11 @@ public class classGun : MonoBehaviour
 	/// </summary>
 	public void switchLightOff()
 	{
-	    bool izi = true;
 	    lightOn = false;
 	    if ((gunOn) && (hasLight))
-	        if ((ScopesToSwitch[0].GetComponent<Renderer>().enabled == izi))
-	            (ScopesToSwitch[0].Find("reticle").transform).GetComponent<Renderer>().material = reticleMaterialsSwitch[0];
-	        else (ScopesToSwitch[1].Find("reticle").transform).GetComponent<Renderer>().material = reticleMaterialsSwitch[1];
+	        if (ScopesToSwitch[0].GetComponent<Renderer>().enabled)
+	            ScopesToSwitch[0].Find("reticle").transform.GetComponent<Renderer>().material = reticleMaterialsSwitch[0];
+	        else ScopesToSwitch[1].Find("reticle").transform.GetComponent<Renderer>().material = reticleMaterialsSwitch[1];
     }
 	
 	
@@ -1533,10 +1523,10 @@ public class classGun : MonoBehaviour
 		        angleHor = Mathf.Clamp(angleHor, lockAngleLeft, lockAngleRight);
 		        angleVert = Mathf.Clamp(angleVert, lockAngleUp, lockAngleDown);
 		        
-		        transform.rotation = Quaternion.Euler(new Vector3((transform.rotation).eulerAngles.x, angleHor, (transform.rotation).eulerAngles.z));
-		        transform.rotation = Quaternion.Euler(new Vector3(angleVert, (transform.rotation).eulerAngles.y, (transform.rotation).eulerAngles.z));
-		        (transform).position = new Vector3(angleHor*0.002f + 100, (transform).position.y, (transform).position.z);
-		        (transform).position = new Vector3(transform.position.x, 2- angleVert*0.002f, transform.position.z);
+		        transform.rotation = Quaternion.Euler(new Vector3(transform.rotation.eulerAngles.x, angleHor, transform.rotation.eulerAngles.z));
+		        transform.rotation = Quaternion.Euler(new Vector3(angleVert, transform.rotation.eulerAngles.y, transform.rotation.eulerAngles.z));
+		        transform.position = new Vector3(angleHor*0.002f + 100, transform.position.y, transform.position.z);
+		        transform.position = new Vector3(transform.position.x, 2- angleVert*0.002f, transform.position.z);
 		        
 		    }
 			// The fire zone is the bottom-right 169-unit corner. Holding a finger there keeps
