@@ -40,7 +40,7 @@ public class classEnemyBullet : MonoBehaviour
 			AudioSource.PlayClipAtPoint(bulletHit, transform.position, UnityEngine.Random.Range(0.1f, 0.3f));
 			// Passes 0 as the hit argument; the receiver on the PlayerCollider object must accept
 			// a float.
-			other.SendMessage("HasBeenHit", (float)(0));
+			other.SendMessage("HasBeenHit", 0f);
 		}
 		// Only a near miss plays the fly-by sound, at a wider random volume than a hit.
 		if (other.tag == "PlayerNear") AudioSource.PlayClipAtPoint(bulletFly, transform.position, UnityEngine.Random.Range(0.1f, 0.9f));

@@ -8,9 +8,8 @@ public class classEnemyShotFlash : MonoBehaviour
 	
 	public virtual void  Start()
 	{
-		float ot = 0;
 		Color color = GetComponent<Renderer>().material.color;
-		color.a = ot;
+		color.a = 0;
 		GetComponent<Renderer>().material.color = color;
 	}
 	
@@ -18,15 +17,13 @@ public class classEnemyShotFlash : MonoBehaviour
 	{
 		// Alpha goes to 1 for 0.05 s and then back to 0, so the flash is hidden outside this
 		// coroutine.
-		float ot = 1.0f;
 		Color color = GetComponent<Renderer>().material.color;
-		color.a = ot;
+		color.a = 1.0f;
 		GetComponent<Renderer>().material.color = color;
 		yield return new WaitForSeconds(0.05f);
 		
-		float ot2 = 0;
 		Color color2 = GetComponent<Renderer>().material.color;
-		color2.a = ot2;
+		color2.a = 0;
 		GetComponent<Renderer>().material.color = color2;
 	}
 	

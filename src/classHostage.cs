@@ -106,9 +106,8 @@ public class classHostage : MonoBehaviour {
 
 			// Alpha 0 hides the ducked hostage while it stays in place. HostageRespawn restores
 			// alpha 1.
-			float a = 0;
 			Color col = transform.GetComponent<Renderer>().material.color;
-			col.a = a;
+			col.a = 0;
 			transform.GetComponent<Renderer>().material.color = col;
 			
 			transform.Find("HostColliderHead").transform.GetComponent<Collider>().enabled = false;
@@ -123,18 +122,16 @@ public class classHostage : MonoBehaviour {
 	public virtual void HostageRespawn () {
 		hostFrameNumber = 0;
 
-		float a = 1;
 		Color col = transform.GetComponent<Renderer>().material.color;
-		col.a = a;
+		col.a = 1;
 		transform.GetComponent<Renderer>().material.color = col;
 		
 		hostIsDead = false;
 	}
 
 	public virtual void HostageDisappear () {
-		float a = 0;
 		Color col = transform.GetComponent<Renderer>().material.color;
-		col.a = a;
+		col.a = 0;
 		transform.GetComponent<Renderer>().material.color = col;
 	}
 

@@ -5,9 +5,8 @@ public class classShotFlash : MonoBehaviour {
 	
 	// Use this for initialization
 	public virtual void Start () {
-		float a = 0;
 		Color col = transform.GetComponent<Renderer>().material.color;
-		col.a = a;
+		col.a = 0;
 		transform.GetComponent<Renderer>().material.color = col;
 	}
 	

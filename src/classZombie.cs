@@ -39,19 +39,16 @@ public class classZombie : MonoBehaviour
 		GetComponent<Renderer>().material.SetTextureScale ("_MainTex", new Vector2(baseTileX,baseTileY));
 		
 		// Jitters the spawn position by up to 1.5 units in x and z so that enemies do not stack.
-		var x = transform.position.x + UnityEngine.Random.Range(-1.5f, 1.5f);
-		transform.position = new Vector3 (x, transform.position.y, transform.position.z);
-		var z = transform.position.z + UnityEngine.Random.Range(-1.5f, 1.5f);
-		transform.position = new Vector3 (transform.position.x, transform.position.y, z);
+		transform.position = new Vector3 (transform.position.x + UnityEngine.Random.Range(-1.5f, 1.5f), transform.position.y, transform.position.z);
+		transform.position = new Vector3 (transform.position.x, transform.position.y, transform.position.z + UnityEngine.Random.Range(-1.5f, 1.5f));
 	}
 	
 	public virtual IEnumerator Disappear (){
 		// The alpha drops by 0.02 each second, so 50 steps reach zero; the object is never
 		// destroyed.
 		for(int i = 0; i < 51; i++) {
-			var a = GetComponent<Renderer>().material.color.a - 0.02f;
 		    var c = GetComponent<Renderer>().material.color;
-		    c.a = a;
+		    c.a -= 0.02f;
 		    GetComponent<Renderer>().material.color = c;
 			yield return new WaitForSeconds(1);
 		}
@@ -79,9 +76,8 @@ public class classZombie : MonoBehaviour
 	public virtual IEnumerator Passed (){
 		classGun.loseCase = true;
 		for(int i = 0; i < 51; i++) {
-			var a = GetComponent<Renderer>().material.color.a - 0.02f;
 		    var c = GetComponent<Renderer>().material.color;
-		    c.a = a;
+		    c.a -= 0.02f;
 		    GetComponent<Renderer>().material.color = c;
 			if(GetComponent<Renderer>().material.color.a <= 0) Destroy(gameObject);
 			yield return null;
