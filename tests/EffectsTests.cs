@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 21 and 22: the effect scripts and MyClass1, on objects made as a scene would hold them.</summary>
+/// <summary>The effect scripts and MyClass1, on objects made as a scene would hold them.</summary>
 public class EffectsTests
 {
 	static GameObject Sprite()

@@ -4,7 +4,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 14 to 19: enemies on foot, their fire, the hostage, the car, the zombies, winning and losing.</summary>
+/// <summary>Enemies on foot, their fire, the hostage, the car, the zombies, winning and losing.</summary>
 public class FoesTests
 {
 	static classEnemy Enemy(string name) { return GameObject.Find(name).GetComponent<classEnemy>(); }

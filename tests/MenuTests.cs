@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1 to 6 and 20: launch, exit, options, missions, bag, store and the HUD.</summary>
+/// <summary>Launch, exit, options, missions, bag, store and the HUD.</summary>
 public class MenuTests
 {
 	[Fact]

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 7 to 13: aim, fire, reload, switch weapon, illumination, zoom and pause inside a level.</summary>
+/// <summary>Aim, fire, reload, switch weapon, illumination, zoom and pause inside a level.</summary>
 public class PlayTests
 {
 	static void UnlockGuns()
