@@ -453,12 +453,12 @@ public class classEnemy : MonoBehaviour
  
             this.transform.position = initialPos;
             this.frameNumber = 0;
-            this.isDead = false;
-            // Marked hidden so Fire does not shoot during the short delay before the sprite
-            // becomes visible again; an enemy without shelter, which Engage unhides only once,
-            // comes out again after it.
+            // Marked hidden, and dead until the short delay is over, so Fire does not shoot and a
+            // restarted Alarm does not engage before the sprite becomes visible again; an enemy
+            // without shelter, which Engage unhides only once, comes out again after it.
             this.isHidden = true;
             yield return new WaitForSeconds(0.2f);
+            this.isDead = false;
             if (!this.hasShelter) this.isHidden = false;
             var color = GetComponent<Renderer>().material.color;
             color.a = 1f;

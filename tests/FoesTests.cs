@@ -75,6 +75,23 @@ public class FoesTests
 	}
 
 	[Fact]
+	public void AnAlarmRestartedWhileDeadThatEndsInTheRespawnDelayLeavesTheEnemyInPlace()
+	{
+		Play.Launch();
+		Play.StartLevel(1);
+		classEnemy ahead = Enemy("EnemyAhead");
+		Play.Shoot(Body(ahead));
+		classGun.alarm = false;
+		for (int i = 0; i < 400 && !ahead.isHidden; i++) Game.Wait(0.025f);
+		ahead.engageDelay = 0.1f;
+		classGun.alarm = true;
+		Game.Wait(1);
+		Assert.Equal(ahead.initialPos, ahead.transform.position);
+		Assert.Equal(ahead.colliderInitialPos[0], ahead.transform.Find("ColliderBody").position.y);
+		Assert.Equal(ahead.colliderInitialPos[1], ahead.transform.Find("ColliderHead").position.y);
+	}
+
+	[Fact]
 	public void AnEnemyPastItsLastRespawnStaysGone()
 	{
 		Play.Launch();
