@@ -33,6 +33,9 @@ public static class Levels
 			classEnemy captor = Enemy("EnemyWithHostage", null, Ahead(6, 0, 90));
 			captor.hasShelter = true;
 			captor.isHidden = true;
+			// He starts ducked, and Unhide lifts his hit boxes by colliderDelta a hide frame, so they start that much lower.
+			Vector3 lift = new Vector3(0, (captor.hideFrames[1] - captor.hideFrames[0] + 1) * captor.colliderDelta, 0);
+			foreach (string box in new[] { "ColliderBody", "ColliderHead" }) captor.transform.Find(box).position -= lift;
 			captor.hasHostage = true;
 			Hostage(captor.gameObject);
 			classEnemy walker = Enemy("EnemyMoving", null, Ahead(-6, 0, 90));

@@ -144,7 +144,7 @@ public class FoesTests
 		classGun.alarm = true;
 		for (int i = 0; i < 400 && captor.isHidden; i++) Game.Wait(0.025f);
 		Assert.Equal(3, hostage.hostFrameNumber);
-		Play.Shoot(Body(captor, 0.5f));
+		Play.Shoot(() => captor.transform.position + new Vector3(0.5f, 0, 0));
 		Assert.True(captor.isDead);
 		Game.Wait(0.5f);
 		Assert.Equal(0, hostage.GetComponent<Renderer>().material.color.a);
